@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class PauseMenu : MonoBehaviour
+{
+    public bool canPause = true;
+    public GameObject pauseScreen;
+    public Gifty_Move gifty;
+    public bool isPaused = false;
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Escape opens the pause screen when allowed; otherwise it always unpauses, even when
+        // nothing is paused.
+        if (Input.GetKeyDown(KeyCode.Escape))
+        {
+            if (canPause && !isPaused)
+            {
+                // Turning off the movement script freezes the player; game time itself keeps
+                // running.
+                gifty.enabled = false;
+                pauseScreen.SetActive(true);
+                isPaused = true;
+            }
+            else
+            {
+                Unpause();
+            }
+        }
+    }
+
+    public void Unpause()
+    {
+        // This always turns movement back on, even during dialogue, when canPause was false.
+        gifty.enabled = true;
+        pauseScreen.SetActive(false);
+        isPaused = false;
+    }
+}
