@@ -15,8 +15,7 @@ public class PauseMenu : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Escape opens the pause screen when allowed; otherwise it always unpauses, even when
-        // nothing is paused.
+        // Escape opens the pause screen when allowed and closes it when it is open.
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             if (canPause && !isPaused)
@@ -27,7 +26,7 @@ public class PauseMenu : MonoBehaviour
                 pauseScreen.SetActive(true);
                 isPaused = true;
             }
-            else
+            else if (isPaused)
             {
                 Unpause();
             }
@@ -36,7 +35,6 @@ public class PauseMenu : MonoBehaviour
 
     public void Unpause()
     {
-        // This always turns movement back on, even during dialogue, when canPause was false.
         gifty.enabled = true;
         pauseScreen.SetActive(false);
         isPaused = false;

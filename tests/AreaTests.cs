@@ -137,6 +137,14 @@ public class AreaTests : GameTest
     }
 
     [Fact]
+    public void EscapeInADialogueLeavesThePlayerStopped()
+    {
+        Steps("touch Npc", "E", "Escape", "W");
+        Assert.False(gifty.enabled || Shown("PauseScreen"));
+        Assert.Equal(0, Position.z);
+    }
+
+    [Fact]
     public void TheTypewriterTypesACharacterPerTypingSpeedWithAPitchInRange()
     {
         TypewriterEffect typewriter = game.Find<TypewriterEffect>("Line1");
