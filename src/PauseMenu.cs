@@ -35,7 +35,8 @@ public class PauseMenu : MonoBehaviour
 
     public void Unpause()
     {
-        gifty.enabled = true;
+        // A dialogue that started while paused keeps the player stopped until its last line.
+        gifty.enabled = canPause;
         pauseScreen.SetActive(false);
         isPaused = false;
     }

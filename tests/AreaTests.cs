@@ -139,7 +139,13 @@ public class AreaTests : GameTest
     [Fact]
     public void EscapeInADialogueLeavesThePlayerStopped()
     {
-        Steps("touch Npc", "E", "Escape", "W");
+        // Paused while examining, then the crime scene's dialogue starts: Escape closes the pause
+        // screen and the player stays stopped.
+        Steps("touch CrimeScene", "E", "Escape", "wait 2", "Escape", "W");
+        Assert.False(gifty.enabled || Shown("PauseScreen"));
+        Assert.True(Shown("CrimeLine"));
+        Assert.Equal(0, Position.z);
+        Steps("", "Return", "", "touch Npc", "E", "Escape", "W");
         Assert.False(gifty.enabled || Shown("PauseScreen"));
         Assert.Equal(0, Position.z);
     }
